@@ -16,6 +16,7 @@ namespace FlexRayTDMA.View
     public enum RuntimeContext
     {
         FIBEXExplorer,
-        DaVinciNetworkDesigner
+        DaVinciNetworkDesigner,
+        Offline
     }
 }
