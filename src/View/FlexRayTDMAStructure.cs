@@ -50,13 +50,13 @@ namespace FlexRayTDMA.View
         private string dynamicSlotTxt;
         private string symbolWindowTxt;
         private string NITTxt;
-        private string offsetCorrectionStart;
+        private string offsetCorrectionStartTxt;
         private string slotNTxt;
         private string miniSlot1Txt;
         private string miniSlotNTxt;
 
         private string payloadLengthStaticTxt;
-        private string maxDynamicPayloadLenghtTxt;
+        private string maxDynamicPayloadLengthTxt;
 
         private int width;
         private int height;
@@ -145,37 +145,37 @@ namespace FlexRayTDMA.View
             this.NIT = NIT;
             this.cycleLength = macroTick != 0 ? (int)Math.Floor(cycle / macroTick) : (int)Math.Floor(cycle / 1.0);
 
-            int staticSegmentInSec = (int)Math.Floor(this.staticSegment * macroTick);
-            int dynamicSegmentInSec = (int)Math.Floor(this.dynamicSegment * macroTick);
+            int staticSegmentInMicroSec = (int)Math.Floor(this.staticSegment * macroTick);
+            int dynamicSegmentInMicroSec = (int)Math.Floor(this.dynamicSegment * macroTick);
             this.comCycleTxt = String.Concat(Resources.CommunicationCycleColon,Space, this.cycleLength,
                 Resources.MtDivided, cycle, Resources.MicroSec);
             this.staticSegmentTxt = String.Concat(nrOfStaticSlots,Space + Resources.StaticSlotsDivided, staticSegment, 
-                Resources.MtDivided, staticSegmentInSec, Resources.MicroSec);
+                Resources.MtDivided, staticSegmentInMicroSec, Resources.MicroSec);
 
             this.actionPointOffsetTxt = Resources.ActionPointOffsetColon + Space + actionPointOffset +  
                 Resources.Mt;
             this.staticSlotTxt = Resources.StaticSlotColon + Space + staticSlotLength + Resources.Mt;
 
             this.dynamicSegmentTxt = String.Concat(nrOfMinislots,Space + Resources.MinitSlotsDivided, dynamicSegment, 
-                Resources.MtDivided, dynamicSegmentInSec,Resources.MicroSec);
+                Resources.MtDivided, dynamicSegmentInMicroSec,Resources.MicroSec);
             this.miniSlotActionPointOffsetTxt = Resources.ActionPointOffsetColon + Space + miniSlotActionPointOffset + 
                 Resources.Mt;
             this.dynamicSlotTxt = Resources.VariableDuration;
             this.symbolWindowTxt = this.symbolWindow + Resources.Mt;
 
             this.NITTxt = this.NIT + Resources.Mt;
-            this.offsetCorrectionStart = Resources.CorrectionStartColon + offsetCorrectionStart + 
+            this.offsetCorrectionStartTxt = Resources.CorrectionStartColon + offsetCorrectionStart + 
                 Resources.Mt;
 
             this.slotNTxt = Resources.StaticSlotColon + Space + nrOfStaticSlots;
-            int slot1 = nrOfStaticSlots + 1;
-            this.miniSlot1Txt = Resources.MiniSlot + Space + slot1;
+            int firstMinislot = nrOfStaticSlots + 1;
+            this.miniSlot1Txt = Resources.MiniSlot + Space + firstMinislot;
 
-            int lastminislot = nrOfStaticSlots + nrOfMinislots;
-            this.miniSlotNTxt = Resources.MiniSlot + Space + lastminislot;
+            int lastMinislot = nrOfStaticSlots + nrOfMinislots;
+            this.miniSlotNTxt = Resources.MiniSlot + Space + lastMinislot;
 
             this.payloadLengthStaticTxt = "= " + payloadLength + Resources.Word;
-            this.maxDynamicPayloadLenghtTxt = "<=" +Resources.MaxDynPayloadLength;
+            this.maxDynamicPayloadLengthTxt = "<=" +Resources.MaxDynPayloadLength;
 
             this.Invalidate();
         }
@@ -312,14 +312,14 @@ namespace FlexRayTDMA.View
 
             proportion = this.cycleLength != 0 ? this.staticSegment/(cycleLength*1.0) : this.staticSegment;
 
-            int statisSegmentWidth = (this.staticSegment > 0) ? (int)(Math.Floor(proportion * estimatedWidth)) : 0;
-            statisSegmentWidth = (0 < statisSegmentWidth && statisSegmentWidth < threshold) ? this.threshold : statisSegmentWidth;
+            int staticSegmentWidth = (this.staticSegment > 0) ? (int)(Math.Floor(proportion * estimatedWidth)) : 0;
+            staticSegmentWidth = (0 < staticSegmentWidth && staticSegmentWidth < threshold) ? this.threshold : staticSegmentWidth;
 
 
             proportion = this.cycleLength != 0 ? this.dynamicSegment /(cycleLength*1.0) : this.dynamicSegment;
-            int dynamicSegementWidth = this.dynamicSegment > 0 ? (int)(Math.Floor(proportion * estimatedWidth)) : 0;
-            dynamicSegementWidth = (0 < dynamicSegementWidth && dynamicSegementWidth < threshold) ?
-                this.threshold : dynamicSegementWidth;
+            int dynamicSegmentWidth = this.dynamicSegment > 0 ? (int)(Math.Floor(proportion * estimatedWidth)) : 0;
+            dynamicSegmentWidth = (0 < dynamicSegmentWidth && dynamicSegmentWidth < threshold) ?
+                this.threshold : dynamicSegmentWidth;
 
 
             proportion = this.cycleLength != 0 ? this.symbolWindow/(cycleLength*1.0) : this.symbolWindow;
@@ -330,7 +330,7 @@ namespace FlexRayTDMA.View
             int NITWidth = (this.NIT == 0) ? 0 : (int)(proportion * estimatedWidth);
             NITWidth = (NITWidth < threshold) ? threshold : NITWidth;
 
-            int wholeWidth = statisSegmentWidth + dynamicSegementWidth + symbolWindowWidth + NITWidth +(count)*gapSegment;
+            int wholeWidth = staticSegmentWidth + dynamicSegmentWidth + symbolWindowWidth + NITWidth +(count)*gapSegment;
             Rectangle rcCycle = new Rectangle(left, top, wholeWidth, this.heightUnit);
             DrawCycle(gs, rcCycle);
 
@@ -339,7 +339,7 @@ namespace FlexRayTDMA.View
             double leftFrameSlack = 1.5;
             double rightFrameSlack = 1.5;
             double windowSlack = 0.5;
-            double libidoSlack = 0.5;
+            double NITSlack = 0.5;
             if (NIT <= 0)
             {
                 leftFrameSlack = leftFrameSlack + 0.25;
@@ -361,16 +361,16 @@ namespace FlexRayTDMA.View
             if (staticSegment > 0)
             {
                 int frameWidth = (int)(leftFrameSlack * leftRightSlack) - gapFrame;
-                this.DrawStaticSegement(gs, segmentLeft, topSegment, statisSegmentWidth, framePosition, frameWidth);
-                segmentLeft = segmentLeft + statisSegmentWidth + this.gapSegment;
+                this.DrawStaticSegment(gs, segmentLeft, topSegment, staticSegmentWidth, framePosition, frameWidth);
+                segmentLeft = segmentLeft + staticSegmentWidth + this.gapSegment;
                 framePosition = framePosition + frameWidth + gapFrame;
             }
 
             if (dynamicSegment > 0)
             {
                 int frameWidth = (int)(rightFrameSlack * leftRightSlack) - gapFrame;
-                this.DrawDynamicSegment(gs, segmentLeft, topSegment, dynamicSegementWidth,framePosition, frameWidth );
-                segmentLeft = segmentLeft + dynamicSegementWidth + this.gapSegment;
+                this.DrawDynamicSegment(gs, segmentLeft, topSegment, dynamicSegmentWidth,framePosition, frameWidth );
+                segmentLeft = segmentLeft + dynamicSegmentWidth + this.gapSegment;
                 framePosition = framePosition + frameWidth + gapFrame;
             }
 
@@ -384,7 +384,7 @@ namespace FlexRayTDMA.View
 
             if (this.NIT > 0)
             {
-                int frameWidth = (int)(libidoSlack * leftRightSlack);
+                int frameWidth = (int)(NITSlack * leftRightSlack);
                 this.DrawNIT(gs, segmentLeft, topSegment, NITWidth, right - frameWidth, frameWidth );
                 
             }
@@ -395,7 +395,7 @@ namespace FlexRayTDMA.View
             DrawInterval(gs, blackBrush, blackPen, usedFont, rc, rc.Right, comCycleTxt);
         }
 
-        private void DrawStaticSegement(Graphics gs, int left, int top, int segmentWidth, int leftFrame, int frameWidth )
+        private void DrawStaticSegment(Graphics gs, int left, int top, int segmentWidth, int leftFrame, int frameWidth )
         {
             Rectangle rcSegment;
 
@@ -487,7 +487,7 @@ namespace FlexRayTDMA.View
             rcSegment.Offset(0, 5);
             gs.DrawString(Resources.Payload, usedFont, Brushes.Black, rcSegment, format);
             rcSegment.Offset(0, 20);
-            gs.DrawString(this.maxDynamicPayloadLenghtTxt, usedFont, Brushes.Black, rcSegment, format);
+            gs.DrawString(this.maxDynamicPayloadLengthTxt, usedFont, Brushes.Black, rcSegment, format);
             rcSegment = new Rectangle(leftFrame + frameWidth - heightUnit, top + 5 * heightUnit, heightUnit, 2 * heightUnit);
             gs.FillRectangle(Brushes.Green, rcSegment);
             gs.DrawRectangle(blackPen, rcSegment);
@@ -554,13 +554,13 @@ namespace FlexRayTDMA.View
 
         private void DrawOffsetCorrectionStart(Graphics gs, int right, int top)
         {
-            int width = (int)( Math.Ceiling(gs.MeasureString(offsetCorrectionStart, this.usedFont).Width));
+            int width = (int)( Math.Ceiling(gs.MeasureString(offsetCorrectionStartTxt, this.usedFont).Width));
 
             gs.DrawLine(blackPen, right, top, right, top + 20);
             gs.DrawLine(blackPen,right - width, top+15, right,top+15);
             Helper.DrawArrowRight(gs, blackBrush, right - 4, top + 15);
 
-            gs.DrawString(offsetCorrectionStart, this.usedFont, Brushes.Black, right - width, top);
+            gs.DrawString(offsetCorrectionStartTxt, this.usedFont, Brushes.Black, right - width, top);
         }
 
          private static void DrawInterval(Graphics gs, Brush brush, Pen pen, Font font, Rectangle rc, int max, String txt)
