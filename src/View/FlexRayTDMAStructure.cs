@@ -85,7 +85,7 @@ namespace FlexRayTDMA.View
             Graphics gs = this.CreateGraphics();
             double fontSize = 8.25 / gs.DpiX * 96.0;
             gs.Dispose();
-            this.usedFont = new Font("Mircosoft Sans Serif", (float)(fontSize));
+            this.usedFont = new Font("Microsoft Sans Serif", (float)(fontSize));
 
             format.Alignment = StringAlignment.Center;
 
@@ -335,7 +335,7 @@ namespace FlexRayTDMA.View
             DrawCycle(gs, rcCycle);
 
 
-            int topSegment = top + 20;
+            int topSegment = top + this.heightUnit;
             double leftFrameSlack = 1.5;
             double rightFrameSlack = 1.5;
             double windowSlack = 0.5;
